@@ -1,0 +1,34 @@
+using UnityEngine;
+
+class AnalyticsTenjin
+{
+    public const string keyTenjin = "YOUR_TENJIN_API_KEY";
+
+    private static BaseTenjin instance;
+
+    internal static void OnInitialize()
+    {
+        ConnectTenjin();
+    }
+
+    static void ConnectTenjin()
+    {
+    }
+
+    internal static void Score(int score)
+    {
+    }
+    /// <summary>
+    /// Reconnects when the app resumes; a pause does nothing.
+    /// </summary>
+    void OnApplicationPause(bool pauseStatus)
+    {
+        if (pauseStatus)
+        {
+        }
+        else
+        {
+            ConnectTenjin();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace DoozyUI
+{
+	/// <summary>
+	/// Has no members, so adding it to an object changes no behaviour.
+	/// </summary>
+	public class PlaymakerEventDispatcher: MonoBehaviour
+	{
+
+	}
+}
