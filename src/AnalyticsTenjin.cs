@@ -13,10 +13,13 @@ class AnalyticsTenjin
 
     static void ConnectTenjin()
     {
+        instance = Tenjin.getInstance(keyTenjin);
+        instance.Connect();
     }
 
     internal static void Score(int score)
     {
+        instance.SendEvent("Score", score.ToString());
     }
     /// <summary>
     /// Reconnects when the app resumes; a pause does nothing.

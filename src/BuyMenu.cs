@@ -361,6 +361,9 @@ public class BuyMenu : MonoBehaviour
 
     public void UpdateButtons(BallManager.BallSkin skin)
     {
+        bool locked = skin != null && !skin.isUnlocked;
+        likeButton.gameObject.SetActive(locked && skin.unlockCriteria == BallManager.UnlockCriteria.LikeFacebook);
+        followButton.gameObject.SetActive(locked && skin.unlockCriteria == BallManager.UnlockCriteria.FollowInstagram);
     }
 
     /// <summary>

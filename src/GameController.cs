@@ -57,6 +57,12 @@ public class GameController : MonoBehaviour
     [FoldoutGroup("Save Data"), Button(ButtonSizes.Medium)]
     public void ResetAllStats()
     {
+        highScore.Delete();
+        lastScore.Delete();
+        recordPlayCount.Delete();
+        runsTotal.Delete();
+        currency.Delete();
+        removeAds.Delete();
     }
 
     private bool isFirstPlaythrough;

@@ -16,6 +16,7 @@ public abstract class SaveSetting<T>
 	[Button(ButtonSizes.Medium)]
 	public void Delete()
 	{
+		ES2.Delete(key);
 	}
     public override string ToString()
     {

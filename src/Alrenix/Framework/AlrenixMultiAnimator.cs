@@ -151,7 +151,7 @@ namespace Alrenix.Framework
             if (animator.gameObject.activeInHierarchy)
             {
                 AlrenixAnimationWrapper temp = GetAnimation(objectToLerp);
-                animator.DOAnimate(false, false, delay, true, temp);
+                animator.DOAnimate(false, true, delay, true, temp);
             }
             else
             {
