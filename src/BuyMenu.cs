@@ -129,7 +129,7 @@ public class BuyMenu : MonoBehaviour
             float pos =  current == 0 ? randomPanel.rectTransform.anchoredPosition.x : BallManager.instance.GetBall(current - 1).panel.rectTransform.anchoredPosition.x;
             // The 300 offset matches the one used in the nearest-panel and snap calculations
             // below; all three must change together.
-            scrollRect.anchoredPosition = new Vector2(-pos - 300f, scrollRect.anchoredPosition.y);
+            scrollRect.anchoredPosition = new Vector2(-pos - infiniteScroll._recordOffsetX + 300f, scrollRect.anchoredPosition.y);
 
             scrollView.velocity = Vector2.zero;
         }

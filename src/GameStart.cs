@@ -351,7 +351,9 @@ public static class GameStart
         shop.buyButtonText = Label("Buy Price", shop.buyButton.transform, "Random skin [value]");
         shop.likeButton = NewButton("Like", shop.transform, shop.OnLikeButtonPressed);
         shop.followButton = NewButton("Follow", shop.transform, shop.OnFollowButtonPressed);
-        shop.indicator = Node("Buy Indicator", shop.transform).transform;
+        shop.likeButton.gameObject.SetActive(false);
+        shop.followButton.gameObject.SetActive(false);
+        shop.indicator = Label("Buy Indicator", shop.transform, "!").transform;
         shop.lockedMaterial = lockedMaterial;
         shop.snapSpeed = 0.2f;
         shop.snapSensitivity = 50f;

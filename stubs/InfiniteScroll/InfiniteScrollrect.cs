@@ -11,7 +11,7 @@ public class InfiniteScrollrect : MonoBehaviour
     RectTransform content;
     readonly List<RectTransform> items = new List<RectTransform>();
 
-    /// <summary>Lays the content's active children side by side from x 0.</summary>
+    /// <summary>Lays the content's active children side by side from x 0; the content spans them.</summary>
     public void Init()
     {
         content = GetComponent<ScrollRect>().content;
@@ -26,6 +26,7 @@ public class InfiniteScrollrect : MonoBehaviour
         _recordOffsetX = items[0].sizeDelta.x;
         for (int i = 0; i < items.Count; i++)
             items[i].anchoredPosition = new Vector2(i * _recordOffsetX, items[i].anchoredPosition.y);
+        content.sizeDelta = new Vector2((items.Count - 1) * _recordOffsetX, content.sizeDelta.y);
     }
 
     /// <summary>Moves a child further than half the strip from the view centre to the other end.</summary>

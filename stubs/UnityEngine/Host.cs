@@ -198,15 +198,15 @@ public static class Host
             ShowTree(child.gameObject);
     }
 
-    // Each active object with an enabled renderer, at its screen pixel.
+    // Each active object with an enabled renderer, at its screen pixel (UI objects are in pixels already), and its material.
     static void Look()
     {
         Camera cam = Camera.main;
         foreach (GameObject go in Engine.objects.ToArray())
-            if (cam != null && go.activeInHierarchy && Array.Exists(go.GetComponents<Renderer>(), r => r.enabled))
+            if (cam != null && go.activeInHierarchy && Array.Find(go.GetComponents<Renderer>(), r => r.enabled) is Renderer r)
             {
-                Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-                Debug.Log(go.name + " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ")");
+                Vector3 p = go.transform is RectTransform ? go.transform.position : cam.WorldToScreenPoint(go.transform.position);
+                Debug.Log(go.name + " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + "): " + r.sharedMaterial?.name);
             }
     }
 }

@@ -294,14 +294,15 @@ internal static class Engine
             Deactivate(go);
     }
 
-    // Its components first, then its children.
+    // Its components first, then the children it had (also those its Awake detached).
     static void Activate(GameObject go)
     {
+        Transform[] children = go.transform.children.ToArray();
         foreach (Component c in go.components.ToArray())
             if (go.activeInHierarchy)
                 Wake(c);
-        foreach (Transform child in go.transform.children.ToArray())
-            if (child.gameObject.self && go.activeInHierarchy)
+        foreach (Transform child in children)
+            if (child.gameObject.activeInHierarchy)
                 Activate(child.gameObject);
     }
 
