@@ -88,6 +88,23 @@ static class InProcess
         Host.Frame();
     }
 
+    /// <summary> What the action logged. </summary>
+    public static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
     public static void Run(float seconds)
     {
         for (int i = Mathf.RoundToInt(seconds * 60); i > 0; i--)
