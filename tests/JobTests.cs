@@ -176,11 +176,20 @@ public class JobTests
     }
 
     [Fact]
-    public void BannersShowAndTheMediationSuiteOpensFromTheMenu()
+    public void BannersShowTheMediationSuiteOpensAndRemovedAdsStayAway()
     {
         using var game = new GameSession();
         Assert.Contains("Received banner state: loaded", game.Do("wait 0.1"));
         Assert.Contains("Ad: mediation test suite", game.Do("click Ads Console"));
+
+        // A player who bought the premium version: the saved flag the purchase sets.
+        string folder = Directory.CreateTempSubdirectory("game").FullName;
+        Directory.CreateDirectory(Path.Combine(folder, "save"));
+        File.WriteAllText(Path.Combine(folder, "save", "es2.txt"), "{\"removeads\": \"1\"}");
+        using var premium = new GameSession(folder);
+        Assert.DoesNotContain("Ad: banner shown", premium.Do("wait 7"));
+        premium.Play();
+        Assert.DoesNotContain("interstitial", premium.RunOut() + premium.Do("click Skip", "wait 0.5"));
     }
 
     [Fact]

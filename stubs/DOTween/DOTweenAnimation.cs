@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DOTweenAnimation component: keeps the tween's play state and position, animates nothing.
+// Stand-in for DOTween's DOTweenAnimation component: keeps the tween's play state, animates nothing.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -7,51 +7,29 @@ namespace DG.Tweening
     {
         public string id = "";
         public float duration = 1f;
-
-        /// <summary>Elapsed part of the tween, 0 (rewound) to 1 (complete).</summary>
-        public float position;
         public bool isPlaying;
         public bool isBackwards;
 
-        void Update()
-        {
-            if (!isPlaying)
-                return;
-            float step = duration > 0f ? Time.deltaTime / duration : 1f;
-            position = Mathf.Clamp01(position + (isBackwards ? -step : step));
-            if (position == (isBackwards ? 0f : 1f))
-                isPlaying = false;
-        }
-
         public void DOPlay()
         {
+            isPlaying = true;
             isBackwards = false;
-            isPlaying = position < 1f;
         }
 
         public void DOPlayBackwards()
         {
-            isBackwards = true;
-            isPlaying = position > 0f;
+            isPlaying = isBackwards = true;
         }
 
         public void DORewind()
         {
-            position = 0f;
-            isPlaying = false;
-            isBackwards = false;
+            isPlaying = isBackwards = false;
         }
 
-        /// <summary>Restarts every active tween with that id, as DOTween does.</summary>
         public void DORestartById(string tweenId)
         {
-            foreach (var tween in FindObjectsOfType<DOTweenAnimation>())
-            {
-                if (tween.id != tweenId)
-                    continue;
-                tween.DORewind();
-                tween.DOPlay();
-            }
+            if (tweenId == id)
+                DOPlay();
         }
     }
 }

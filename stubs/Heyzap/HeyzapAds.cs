@@ -1,5 +1,4 @@
 // Stand-in for the Heyzap ads SDK: each format becomes available when fetched and plays at once when shown.
-using System;
 using UnityEngine;
 
 namespace Heyzap

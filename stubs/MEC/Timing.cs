@@ -8,7 +8,7 @@ namespace MovementEffects
     {
         static Timing instance;
 
-        /// <summary>A coroutine and the LocalTime it goes on at.</summary>
+        /// <summary>A coroutine and the time it goes on at.</summary>
         class Routine
         {
             public IEnumerator<float> body;
@@ -17,11 +17,9 @@ namespace MovementEffects
 
         readonly List<Routine> routines = new List<Routine>();
 
-        public static float LocalTime => Time.time;
-
         public static float WaitForSeconds(float seconds)
         {
-            return LocalTime + seconds;
+            return Time.time + seconds;
         }
 
         /// <summary>Runs the first step at once, then the rest from Update.</summary>
@@ -48,7 +46,7 @@ namespace MovementEffects
 
         void Update()
         {
-            foreach (var routine in routines.FindAll(r => LocalTime >= r.resumeAt))
+            foreach (var routine in routines.FindAll(r => Time.time >= r.resumeAt))
             {
                 if (!Step(routine))
                     routines.Remove(routine);

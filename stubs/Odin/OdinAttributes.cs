@@ -3,8 +3,8 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum ButtonSizes { Small, Medium, Large, Gigantic }
-    public enum InfoMessageType { None, Info, Warning, Error }
+    public enum ButtonSizes { Medium }
+    public enum InfoMessageType { Info }
 
     public class FoldoutGroupAttribute : Attribute
     {

@@ -5,27 +5,19 @@ using System.IO;
 
 namespace UnityEngine;
 
-public enum KeyCode
-{
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    Mouse0 = 323,
-}
+public enum KeyCode { Escape = 27 }
 
 // Fed by the host: a tap holds button 0 for its frame and releases it on the next.
 public static class Input
 {
-    static bool held, down, up, release;
+    static bool held, down, release;
     internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
     public static Vector3 mousePosition { get; internal set; }
 
     public static bool GetMouseButton(int button) => button == 0 && held;
     public static bool GetMouseButtonDown(int button) => button == 0 && down;
-    public static bool GetMouseButtonUp(int button) => button == 0 && up;
-    public static bool GetKeyDown(KeyCode key) => key == KeyCode.Mouse0 ? down : keysDown.Contains(key);
-    public static bool GetKey(KeyCode key) => key == KeyCode.Mouse0 ? held : keysDown.Contains(key);
+    public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
     internal static void Tap(Vector3 position)
     {
@@ -37,16 +29,13 @@ public static class Input
     internal static void BeginFrame()
     {
         if (release)
-        {
             held = release = false;
-            up = true;
-        }
     }
 
     internal static void EndFrame()
     {
         release = down;
-        down = up = false;
+        down = false;
         keysDown.Clear();
     }
 }

@@ -7,11 +7,7 @@ namespace UnityEngine.EventSystems;
 
 public class BaseEventData { }
 
-public enum EventTriggerType
-{
-    PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-    Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel,
-}
+public enum EventTriggerType { PointerClick = 4 }
 
 public class EventTrigger : MonoBehaviour
 {

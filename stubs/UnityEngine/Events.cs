@@ -18,8 +18,6 @@ public class UnityEvent : UnityEventBase
     readonly List<UnityAction> calls = new List<UnityAction>();
 
     public void AddListener(UnityAction call) => calls.Add(call);
-    public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c == call);
-    public void RemoveAllListeners() => calls.Clear();
     public void Invoke() => Array.ForEach(calls.ToArray(), call => call());
 }
 
@@ -29,7 +27,5 @@ public class UnityEvent<T0> : UnityEventBase
     readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
     public void AddListener(UnityAction<T0> call) => calls.Add(call);
-    public void RemoveListener(UnityAction<T0> call) => calls.RemoveAll(c => c == call);
-    public void RemoveAllListeners() => calls.Clear();
     public void Invoke(T0 arg0) => Array.ForEach(calls.ToArray(), call => call(arg0));
 }

@@ -186,24 +186,24 @@ public static class Host
         if (!go.activeInHierarchy)
             return;
         foreach (Component c in go.components)
-            if (c is Text text && text.enabled)
+            if (c is Text text)
                 Debug.Log(go.name + ": " + text.text);
             else if (c is TextMesh mesh)
                 Debug.Log(go.name + ": " + mesh.text);
             else if (uiElement != null && uiElement.IsInstanceOfType(c))
                 Debug.Log("[element] " + uiElement.GetField("elementName").GetValue(c));
-            else if (c is Button button && button.enabled)
+            else if (c is Button button)
                 Debug.Log("[button] " + go.name + (button.interactable ? "" : " (not interactable)"));
         foreach (Transform child in go.transform.children.ToArray())
             ShowTree(child.gameObject);
     }
 
-    // Each active object with an enabled renderer, at its screen pixel (UI objects are in pixels already), and its material.
+    // Each active object with a renderer, at its screen pixel (UI objects are in pixels already), and its material.
     static void Look()
     {
         Camera cam = Camera.main;
         foreach (GameObject go in Engine.objects.ToArray())
-            if (cam != null && go.activeInHierarchy && Array.Find(go.GetComponents<Renderer>(), r => r.enabled) is Renderer r)
+            if (cam != null && go.activeInHierarchy && go.GetComponent<Renderer>() is Renderer r)
             {
                 Vector3 p = go.transform is RectTransform ? go.transform.position : cam.WorldToScreenPoint(go.transform.position);
                 Debug.Log(go.name + " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + "): " + r.sharedMaterial?.name);

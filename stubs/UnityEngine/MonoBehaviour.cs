@@ -25,18 +25,11 @@ public class MonoBehaviour : Behaviour
         return c;
     }
 
-    public void StopCoroutine(Coroutine routine)
-    {
-        if (routine != null)
-            routine.done = true;
-    }
-
     public void StopAllCoroutines() => Coroutine.running.FindAll(c => c.owner == this).ForEach(c => c.done = true);
 
     public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
     public void InvokeRepeating(string methodName, float time, float repeatRate) =>
         Invocation.pending.Add(new Invocation { owner = this, method = methodName, at = Time.now + time, repeat = repeatRate });
-    public void CancelInvoke() => Invocation.pending.RemoveAll(i => i.owner == this);
     public void CancelInvoke(string methodName) => Invocation.pending.RemoveAll(i => i.owner == this && i.method == methodName);
 }
 
@@ -67,52 +60,29 @@ internal sealed class Invocation
     }
 }
 
-public class YieldInstruction { }
-
 // Scaled time.
-public sealed class WaitForSeconds : YieldInstruction
+public sealed class WaitForSeconds
 {
     internal readonly float seconds;
     public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
-// Run as a nested routine: waits while keepWaiting is true.
-public abstract class CustomYieldInstruction : IEnumerator
-{
-    public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public void Reset() { }
-}
-
-public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-{
-    readonly double until;
-    public WaitForSecondsRealtime(float time) => until = Time.unscaledNow + time;
-    public override bool keepWaiting => Time.unscaledNow + 1e-6 < until;
-}
-
-public sealed class WaitWhile : CustomYieldInstruction
+// Run as a nested routine: waits while the predicate is true.
+public sealed class WaitWhile : IEnumerator
 {
     readonly Func<bool> predicate;
     public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-    public override bool keepWaiting => predicate();
+    public object Current => null;
+    public bool MoveNext() => predicate();
+    public void Reset() { }
 }
 
-public sealed class WaitUntil : CustomYieldInstruction
-{
-    readonly Func<bool> predicate;
-    public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
-    public override bool keepWaiting => !predicate();
-}
-
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
     internal static readonly List<Coroutine> running = new List<Coroutine>();
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
     internal MonoBehaviour owner;
     internal bool done;
-    object wait;
     int frame;
     double until;
 
@@ -142,19 +112,18 @@ public sealed class Coroutine : YieldInstruction
                 stack.Push(inner);
                 continue;
             }
-            wait = top.Current;
             frame = Time.frameCount;
-            until = wait is WaitForSeconds w ? Time.now + w.seconds : 0;
+            until = top.Current is WaitForSeconds w ? Time.now + w.seconds : 0;
             return;
         }
         done = true;
     }
 
-    // Each resumes after what it yielded: a later frame, its time, or the end of another coroutine.
+    // Each resumes after what it yielded: a later frame or its time.
     internal static void RunDue()
     {
         foreach (Coroutine c in running.ToArray())
-            if (!c.done && (c.wait is Coroutine other ? other.done : Time.frameCount > c.frame && Time.now + 1e-6 >= c.until))
+            if (!c.done && Time.frameCount > c.frame && Time.now + 1e-6 >= c.until)
                 c.Step();
         running.RemoveAll(c => c.done);
     }

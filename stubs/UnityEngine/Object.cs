@@ -77,7 +77,7 @@ public sealed class GameObject : Object
     public Transform transform { get; private set; }
 
     // A typeof(RectTransform) among the components makes the transform a RectTransform.
-    public GameObject(string name = "New Game Object", params Type[] components)
+    public GameObject(string name, params Type[] components)
         : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
     {
         foreach (Type t in components)
@@ -145,17 +145,6 @@ public sealed class GameObject : Object
     public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
     public T[] GetComponents<T>() => components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
-
-    // Depth first, this object included, active objects only.
-    public T GetComponentInChildren<T>()
-    {
-        if (activeInHierarchy && GetComponent(typeof(T)) is T own)
-            return own;
-        foreach (Transform child in transform.children)
-            if (child.gameObject.GetComponentInChildren<T>() is T found)
-                return found;
-        return default;
-    }
 }
 
 public class Component : Object
@@ -166,28 +155,12 @@ public class Component : Object
     public Transform transform => go.transform;
     public override string name { get => go.name; set => go.name = value; }
     public string tag { get => go.tag; set => go.tag = value; }
-    public bool CompareTag(string t) => go.tag == t;
     public T GetComponent<T>() => go.GetComponent<T>();
 }
 
 public class Behaviour : Component
 {
-    internal bool isEnabled = true, awoken, live;   // live: OnEnable sent, OnDisable not yet
-
-    public bool enabled
-    {
-        get => isEnabled;
-        set
-        {
-            if (isEnabled == value)
-                return;
-            isEnabled = value;
-            if (!value)
-                Engine.Disable(this);
-            else if (go.activeInHierarchy)
-                Engine.Wake(this);
-        }
-    }
+    internal bool awoken, live;   // live: OnEnable sent, OnDisable not yet
 }
 
 // The engine's bookkeeping: every object, script messages, activation, destruction and cloning.
@@ -228,7 +201,7 @@ internal static class Engine
             Call(c, m, arg);
     }
 
-    // To every awoken script of the object, disabled ones too.
+    // To every awoken script of the object.
     internal static void SendAll(GameObject go, string message, object arg)
     {
         foreach (Component c in go.components.ToArray())
@@ -236,7 +209,7 @@ internal static class Engine
                 Send(m, message, arg);
     }
 
-    // To every started script that is enabled on an active object.
+    // To every started script on an active object.
     internal static void Broadcast(string message)
     {
         foreach (MonoBehaviour s in scripts.ToArray())
@@ -244,7 +217,7 @@ internal static class Engine
                 Send(s, message);
     }
 
-    // Start for each enabled, active script that has not had it (also those woken by a Start).
+    // Start for each active script that has not had it (also those woken by a Start).
     internal static void RunStarts()
     {
         for (bool any = true; any;)
@@ -259,7 +232,7 @@ internal static class Engine
         }
     }
 
-    // Awake (once), then OnEnable if enabled, for a component of an active object.
+    // Awake (once), then OnEnable, for a component of an active object.
     internal static void Wake(Component c)
     {
         if (!(c is Behaviour b) || c.destroyed)
@@ -271,7 +244,7 @@ internal static class Engine
                 scripts.Add(m);
             Send(b, "Awake");
         }
-        if (b.isEnabled && !b.live && b.go.activeInHierarchy)
+        if (!b.live && b.go.activeInHierarchy)
         {
             b.live = true;
             Send(b, "OnEnable");
@@ -442,14 +415,12 @@ internal static class Engine
         return go;
     }
 
-    // Every field below the engine's own classes, and enabled.
+    // Every field below the engine's own classes.
     static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
     {
         for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(Declared))
                 f.SetValue(to, Remap(f.GetValue(from), map));
-        if (from is Behaviour b)
-            ((Behaviour)to).isEnabled = b.isEnabled;
     }
 
     // Objects inside the copy become their copies (also in new arrays and lists); events come fresh and empty.

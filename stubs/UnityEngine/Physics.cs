@@ -4,40 +4,30 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 public class Rigidbody : Component
 {
     public Vector3 velocity;
     public float drag;
     public float mass = 1;
     public bool useGravity = true;
-    public bool isKinematic;
 
-    public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-    {
-        if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-            force /= mass;
-        velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime : force;
-    }
+    // As Unity's ForceMode.Force.
+    public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
 }
 
 public class Collider : Component
 {
     public bool isTrigger;
-    public bool enabled = true;
 }
 
 public class SphereCollider : Collider
 {
-    public Vector3 center;
     public float radius = 0.5f;
 }
 
 // Axis-aligned in world space (rotation is ignored).
 public class BoxCollider : Collider
 {
-    public Vector3 center;
     public Vector3 size = Vector3.one;
 }
 
@@ -47,7 +37,6 @@ public class Collision
 
     public Collider collider { get; }
     public GameObject gameObject => collider.gameObject;
-    public Transform transform => collider.transform;
 }
 
 public static class Physics
@@ -68,24 +57,23 @@ public static class Physics
                 foreach (Component c in go.components)
                     if (c is Rigidbody r)
                         bodies.Add(r);
-                    else if (c is Collider k && k.enabled)
+                    else if (c is Collider k)
                         colliders.Add(k);
 
         foreach (Rigidbody b in bodies)
-            if (!b.isKinematic)
-            {
-                if (b.useGravity)
-                    b.velocity += gravity * dt;
-                b.velocity *= Math.Max(0, 1 - b.drag * dt);
-                b.transform.position += b.velocity * dt;
-            }
+        {
+            if (b.useGravity)
+                b.velocity += gravity * dt;
+            b.velocity *= Math.Max(0, 1 - b.drag * dt);
+            b.transform.position += b.velocity * dt;
+        }
 
         var now = new HashSet<(Collider, Collider)>();
         var done = new HashSet<Collider>();
         foreach (Rigidbody b in bodies)
         {
             var sphere = b.gameObject.GetComponent<SphereCollider>();
-            if (sphere == null || !sphere.enabled || b.destroyed)
+            if (sphere == null || b.destroyed)
                 continue;
             foreach (Collider other in colliders)
                 if (other.gameObject != b.gameObject && !done.Contains(other) && !other.destroyed && other.gameObject.activeInHierarchy)
@@ -99,7 +87,7 @@ public static class Physics
         touching = now;
     }
 
-    static bool Alive(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
+    static bool Alive(Collider c) => c != null && c.gameObject.activeInHierarchy;
     static float Largest(Vector3 v) => Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z)));
 
     static void Both(string message, Collider a, Collider b, bool collision)
@@ -111,17 +99,17 @@ public static class Physics
     // A new overlap sends the enter message to both; a solid one also pushes the sphere out along the normal.
     static void Test(Rigidbody body, SphereCollider sphere, Collider other, HashSet<(Collider, Collider)> now)
     {
-        Vector3 p = sphere.transform.TransformPoint(sphere.center), normal;
+        Vector3 p = sphere.transform.position, normal;
         float r = sphere.radius * Largest(sphere.transform.lossyScale), depth;
         if (other is SphereCollider s)
         {
-            Vector3 d = p - s.transform.TransformPoint(s.center);
+            Vector3 d = p - s.transform.position;
             normal = d.magnitude > 0 ? d.normalized : Vector3.up;
             depth = r + s.radius * Largest(s.transform.lossyScale) - d.magnitude;
         }
         else if (other is BoxCollider box)
         {
-            Vector3 c = box.transform.TransformPoint(box.center), h = Vector3.Scale(box.size, box.transform.lossyScale) / 2;
+            Vector3 c = box.transform.position, h = Vector3.Scale(box.size, box.transform.lossyScale) / 2;
             Vector3 d = p - new Vector3(Mathf.Clamp(p.x, c.x - h.x, c.x + h.x), Mathf.Clamp(p.y, c.y - h.y, c.y + h.y), Mathf.Clamp(p.z, c.z - h.z, c.z + h.z));
             normal = d.normalized;
             depth = r - d.magnitude;
@@ -142,7 +130,7 @@ public static class Physics
         if (depth <= (trigger ? 0 : -contactTolerance))
             return;
         now.Add((sphere, other));
-        if (!trigger && !body.isKinematic)
+        if (!trigger)
         {
             body.transform.position += normal * Math.Max(depth, 0);
             body.velocity -= normal * Math.Min(Vector3.Dot(body.velocity, normal), 0);

@@ -38,12 +38,10 @@ public class Material : Object
     // An unset colour reads as (0, 0, 0, 0).
     public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : Color.clear;
     public void SetColor(string property, Color value) => colors[property] = value;
-    public bool HasProperty(string property) => colors.ContainsKey(property);
 }
 
 public class Renderer : Component
 {
-    public bool enabled = true;
     public Material sharedMaterial;
 
     // The first read makes this renderer its own copy of the shared material.
@@ -70,20 +68,15 @@ public class TextMesh : Component
 
 public class ParticleSystem : Component
 {
-    public bool isPlaying { get; private set; }
-
-    public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
+    public void Play() { }
 }
 
 public class Animator : Behaviour
 {
-    readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-    public void SetBool(string name, bool value) => bools[name] = value;
+    public void SetBool(string name, bool value) { }
 }
 
-public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+public enum RenderMode { ScreenSpaceOverlay }
 
 public class Canvas : Behaviour
 {
@@ -97,13 +90,13 @@ public class Camera : Behaviour
     public bool orthographic;
     public float orthographicSize = 5;
 
-    // The first active, enabled camera tagged MainCamera.
+    // The first active camera tagged MainCamera.
     public static Camera main
     {
         get
         {
             foreach (GameObject go in Engine.objects)
-                if (go.activeInHierarchy && go.CompareTag("MainCamera") && go.GetComponent<Camera>() is Camera c && c.enabled)
+                if (go.activeInHierarchy && go.CompareTag("MainCamera") && go.GetComponent<Camera>() is Camera c)
                     return c;
             return null;
         }
@@ -135,9 +128,4 @@ public static class RectTransformUtility
     }
 }
 
-public class CanvasGroup : Behaviour
-{
-    public float alpha = 1;
-    public bool interactable = true;
-    public bool blocksRaycasts = true;
-}
+public class CanvasGroup : Behaviour { }

@@ -3,14 +3,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement;
 
-public enum LoadSceneMode { Single, Additive }
+public enum LoadSceneMode { Single }
 
 public struct Scene
 {
     internal Scene(int buildIndex) { this.buildIndex = buildIndex; }
 
     public int buildIndex { get; }
-    public string name => "Scene" + buildIndex;
 }
 
 public static class SceneManager

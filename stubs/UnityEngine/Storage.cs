@@ -38,8 +38,6 @@ internal class KeyValueFile
         if (values.Remove(key))
             Write(values);
     }
-
-    public void Clear() => Write(new Dictionary<string, string>());
 }
 
 public static class PlayerPrefs
@@ -47,16 +45,7 @@ public static class PlayerPrefs
     static readonly KeyValueFile file = new KeyValueFile("playerprefs.txt");
     static readonly CultureInfo invariant = CultureInfo.InvariantCulture;
 
-    public static int GetInt(string key, int defaultValue = 0) =>
+    public static int GetInt(string key, int defaultValue) =>
         int.TryParse(file.Get(key), NumberStyles.Integer, invariant, out int v) ? v : defaultValue;
     public static void SetInt(string key, int value) => file.Set(key, value.ToString(invariant));
-    public static float GetFloat(string key, float defaultValue = 0) =>
-        float.TryParse(file.Get(key), NumberStyles.Float, invariant, out float v) ? v : defaultValue;
-    public static void SetFloat(string key, float value) => file.Set(key, value.ToString("R", invariant));
-    public static string GetString(string key, string defaultValue = "") => file.Get(key) ?? defaultValue;
-    public static void SetString(string key, string value) => file.Set(key, value);
-    public static bool HasKey(string key) => file.Has(key);
-    public static void DeleteKey(string key) => file.Delete(key);
-    public static void DeleteAll() => file.Clear();
-    public static void Save() { }
 }

@@ -3,7 +3,7 @@ namespace UnityEngine;
 
 public static class Time
 {
-    internal static double now, unscaledNow, fixedNow;
+    internal static double now, fixedNow;
     internal static bool inFixedStep;
     static float frameDelta;
 
@@ -14,13 +14,11 @@ public static class Time
     // Inside FixedUpdate and the physics step: the fixed step's time and length.
     public static float time => (float)(inFixedStep ? fixedNow : now);
     public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-    public static float unscaledTime => (float)unscaledNow;
     public static float unscaledDeltaTime => 1f / 60;
 
     internal static void Advance()
     {
         frameCount++;
-        unscaledNow += 1.0 / 60;
         frameDelta = timeScale / 60;
         now += frameDelta;
     }

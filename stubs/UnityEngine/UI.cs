@@ -7,13 +7,11 @@ namespace UnityEngine.UI;
 public class Text : MonoBehaviour
 {
     public string text = "";
-    public Color color = Color.white;
 }
 
 public class Image : MonoBehaviour
 {
     public float fillAmount = 1;
-    public Color color = Color.white;
 }
 
 public class Button : MonoBehaviour
@@ -25,25 +23,7 @@ public class Button : MonoBehaviour
     public ButtonClickedEvent onClick = new ButtonClickedEvent();
 }
 
-public class Toggle : MonoBehaviour
-{
-    [Serializable]
-    public class ToggleEvent : UnityEvent<bool> { }
-
-    bool on;
-    public ToggleEvent onValueChanged = new ToggleEvent();
-
-    // A change raises onValueChanged.
-    public bool isOn
-    {
-        get => on;
-        set
-        {
-            if (on != value)
-                onValueChanged.Invoke(on = value);
-        }
-    }
-}
+public class Toggle : MonoBehaviour { }
 
 public class ScrollRect : MonoBehaviour
 {
