@@ -13,6 +13,11 @@ public class AnalyticsController : MonoBehaviour
         AnalyticsTenjin.OnInitialize();
     }
 
+    void OnApplicationPause(bool pauseStatus)
+    {
+        AnalyticsTenjin.OnApplicationPause(pauseStatus);
+    }
+
     /// <summary>
     /// Every analytics call below is sent only when the player has opted in.
     /// </summary>

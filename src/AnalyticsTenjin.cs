@@ -24,7 +24,7 @@ class AnalyticsTenjin
     /// <summary>
     /// Reconnects when the app resumes; a pause does nothing.
     /// </summary>
-    void OnApplicationPause(bool pauseStatus)
+    internal static void OnApplicationPause(bool pauseStatus)
     {
         if (pauseStatus)
         {

@@ -188,8 +188,8 @@ public class BuyMenu : MonoBehaviour
                         BallManager.instance.selectedSkin.panel.OnSelect();
                         PlayerPrefs.SetInt("ballSelected", newIndex);
                     }
-                    UpdateButtons(ball);
                 }
+                UpdateButtons(ball);
             }
             activePanelID = newIndex;
         }

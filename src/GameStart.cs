@@ -54,6 +54,7 @@ public static class GameStart
         TextMeshScore score = scoreText.AddComponent<TextMeshScore>();
         score.mesh = scoreText.AddComponent<TextMesh>();
         score.mirror = Node("Score Text Mirror", scoreText.transform).AddComponent<TextMesh>();
+        scoreText.AddComponent<AutoDeactivateGameObject>().activateAfterSeconds = 1f;
 
         streakParticles = new[] { Particles("Streak Particles 1", prefabs), Particles("Streak Particles 2", prefabs) };
         scoreBursts = new[] { Particles("Score Burst 1", prefabs), Particles("Score Burst 2", prefabs) };

@@ -71,7 +71,8 @@ public class JobTests
     {
         using var game = new GameSession();
         game.Play();
-        string hits = game.HitRoom() + game.Do("show");
+        var targets = game.TargetsInView();
+        string hits = game.Do($"tap {targets[0].x} {targets[0].y}", "wait 2", $"tap {targets[1].x} {targets[1].y}", "wait 0.5", "show");
         Assert.Contains("Audio: play targetClose", hits);
         Assert.Contains("Audio: play multiplierStreak2", hits);
         Assert.Contains("Score: 3", hits);
@@ -147,6 +148,8 @@ public class JobTests
     {
         using var game = new GameSession();
         game.Play();
+        game.HitRoom();
+        game.Do("wait 3");
         game.RunOut();
         string skip = game.Do("click Skip", "wait 0.5", "show");
         Assert.Contains("GameAnalytics: RunsPlayed:1", skip);
@@ -156,7 +159,11 @@ public class JobTests
         Assert.Contains("[element] MainMenu", reload);
         Assert.Contains("Balls Left: 3", reload);
         Assert.DoesNotContain("Audio: ambience", reload);
-        Assert.Contains("GameAnalytics: RunsPlayed:2", game.Play() + game.RunOut() + game.Do("click Skip", "wait 0.5"));
+        // The first room, dealt again in the same launch, completes like the first time.
+        game.Play();
+        game.HitRoom();
+        Assert.DoesNotContain("Target Hit", game.Do("wait 3", "look"));
+        Assert.Contains("GameAnalytics: RunsPlayed:2", game.RunOut() + game.Do("click Skip", "wait 0.5"));
     }
 
     [Fact]
@@ -242,7 +249,8 @@ public class JobTests
         using var game = new GameSession();
         string like = game.Do("wait 0.5", "drag Carousel -900", "wait 1", "show");
         Assert.Contains("[button] Like", like);
-        Assert.Contains("Application.OpenURL: https://www.facebook.com/", game.Do("click Like"));
+        Assert.DoesNotContain("[button] Like", game.Do("drag Carousel 900", "wait 1", "show"));
+        Assert.Contains("Application.OpenURL: https://www.facebook.com/", game.Do("drag Carousel -900", "wait 1", "click Like"));
         string unlocked = game.Do("pause", "resume", "wait 1", "look", "show");
         Assert.Contains("Audio: play ballUnlocked", unlocked);
         Assert.Contains("Panel Ball at (540, 960): Like", unlocked);
@@ -319,6 +327,7 @@ public class JobTests
     {
         using var game = new GameSession();
         Assert.Contains("Tenjin: connect", game.Play());
+        Assert.Contains("Tenjin: connect", game.Do("pause", "resume"));
         Assert.Contains("RunsPlayed:1", game.RunOut() + game.Do("click Skip", "wait 0.5"));
     }
 

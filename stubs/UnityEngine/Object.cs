@@ -415,12 +415,14 @@ internal static class Engine
         return go;
     }
 
-    // Every field below the engine's own classes.
+    // The engine's own components copy every field; a script copies only what Unity saves
+    // (public or [SerializeField], not [NonSerialized]), its other fields keep their initializers.
     static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
     {
         for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(Declared))
-                f.SetValue(to, Remap(f.GetValue(from), map));
+                if (t.Namespace?.StartsWith("UnityEngine") == true || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                    f.SetValue(to, Remap(f.GetValue(from), map));
     }
 
     // Objects inside the copy become their copies (also in new arrays and lists); events come fresh and empty.
