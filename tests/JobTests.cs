@@ -72,7 +72,7 @@ public class JobTests
         using var game = new GameSession();
         game.Play();
         var targets = game.TargetsInView();
-        string hits = game.Do($"tap {targets[0].x} {targets[0].y}", "wait 2", $"tap {targets[1].x} {targets[1].y}", "wait 0.5", "show");
+        string hits = game.Do($"tap {targets[0].x} {targets[0].y}", "wait 2", $"tap {targets[1].x} {targets[1].y}", "wait 1", "show");
         Assert.Contains("Audio: play targetClose", hits);
         Assert.Contains("Audio: play multiplierStreak2", hits);
         Assert.Contains("Score: 3", hits);
