@@ -348,14 +348,17 @@ internal static class Engine
     {
         for (Type t = target.GetType(); t != typeof(Component) && t != typeof(object); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(Declared))
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly
-                    && f.GetValue(target) == null && NewSerialized(f.FieldType) is object value)
+                if (Saved(f) && f.GetValue(target) == null && NewSerialized(f.FieldType) is object value)
                 {
                     f.SetValue(target, value);
                     if (depth < 10 && value.GetType().Assembly == typeof(Object).Assembly)
                         FillSerialized(value, depth + 1);
                 }
     }
+
+    // A field Unity saves: public or [SerializeField], not [NonSerialized], not readonly.
+    static bool Saved(FieldInfo f) =>
+        (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly;
 
     static object NewSerialized(Type type)
     {
@@ -415,13 +418,13 @@ internal static class Engine
         return go;
     }
 
-    // The engine's own components copy every field; a script copies only what Unity saves
-    // (public or [SerializeField], not [NonSerialized]), its other fields keep their initializers.
+    // The engine's own components copy every field; a script copies only the fields Unity saves,
+    // its other fields keep their initializers.
     static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
     {
         for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(Declared))
-                if (t.Namespace?.StartsWith("UnityEngine") == true || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                if (t.Namespace?.StartsWith("UnityEngine") == true || Saved(f))
                     f.SetValue(to, Remap(f.GetValue(from), map));
     }
 
