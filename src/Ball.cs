@@ -151,7 +151,10 @@ public class Ball : MonoBehaviour
         }
 
         if (despawnTime > 0 && despawnTime < Time.time)
+        {
             Remove();
+            return;
+        }
 
         if (transform.position.y < -10f)
         {
@@ -326,7 +329,7 @@ public class Ball : MonoBehaviour
         {
             // Samples move one slot back and the newest distance goes to slot 0. The window grows
             // until it holds amountOfStepsForAvgVel samples.
-            for (int i = velocityCount - 1; i > 0; i--)
+            for (int i = Mathf.Clamp(velocityCount, 0, previousVelocity.Length - 1); i > 0; i--)
             {
                 previousVelocity[i] = previousVelocity[i - 1];
             }

@@ -307,13 +307,17 @@ public class BuyMenu : MonoBehaviour
     #region Methods
 
     /// <summary>
-    /// Replaces the template panel with one panel per skin, instantiated under the same parent.
+    /// Hides the template panel and replaces the old panels with one panel per skin, instantiated
+    /// under the same parent and laid out again on the next update.
     /// </summary>
     public void CreateBallPanels()
     {
         // Destroy Old Panels
         Transform parent = ballPanel.transform.parent;
-        Destroy(ballPanel);
+        foreach (var skin in BallManager.instance.ballSkinsList)
+            if (skin.panel != null) Destroy(skin.panel.gameObject);
+        ballPanel.SetActive(false);
+        firstUpdate = firstRealUpdate = true;
 
         bool buyable = false;
 
@@ -323,6 +327,7 @@ public class BuyMenu : MonoBehaviour
         foreach (var skin in BallManager.instance.ballSkinsList)
         {
             GameObject obj = Instantiate(ballPanel, ballPanel.transform.parent);
+            obj.SetActive(true);
             BallPanel panel = obj.GetComponent<BallPanel>();
 
             if(BallManager.instance.BallIsUnlocked(skin))

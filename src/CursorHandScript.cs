@@ -79,7 +79,7 @@ public class CursorHandScript : MonoBehaviour
         else
         {
             Cursor.visible = normalOffScreen;
-            ShowChildren(false);
+            ShowChildren(!hideOffScreen);
         }
     }
 

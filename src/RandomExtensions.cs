@@ -9,14 +9,15 @@ public static class RandomExtensions
     }
 
     /// <summary>
-    /// Shuffles the slots from start up to, but not including, end. When the pick lands on i itself
-    /// the step is retried, so an element is never swapped with itself unless end is 2 or less.
+    /// Shuffles the slots from start up to, but not including, end, each slot i from the back
+    /// swapping with a pick from start to i. When the pick lands on i itself the
+    /// step is retried, so an element is never swapped with itself unless end is 2 or less.
     /// </summary>
     public static void Shuffle<T>(this IList<T> list, int start, int end)
     {
         for (int i = end - 1; i > start; i--)
         {
-            var t = RandomGen.Range(start, end);
+            var t = RandomGen.Range(start, i + 1);
             if (t == i && end > 2)
             {
                 i++;
@@ -42,7 +43,7 @@ public static class RandomExtensions
     {
         for (int i = end - 1; i > start; i--)
         {
-            var t = RandomGen.Range(start, end);
+            var t = RandomGen.Range(start, i + 1);
             if (t == i && end > 2)
             {
                 i++;

@@ -316,6 +316,7 @@ public class RuleTests
         activator.OnStarted.AddListener(() => events.Add("started"));
         activator.OnFinished.AddListener(() => events.Add("finished"));
         target.SetActive(true);
+        Host.Frame();
         activator.DoAnimate();
         Color Colour() => target.GetComponent<MeshRenderer>().sharedMaterial.color;
 
@@ -347,6 +348,10 @@ public class RuleTests
         trigger.types = new[] { EventTriggerType.PointerClick };
         trigger.animationStrings = new[] { "Pop" };
         button.SetActive(true);
+        multi.gameObject.SetActive(false);
+        Host.Execute("click button");
+        InProcess.Run(0.2f);
+        multi.gameObject.SetActive(true);
         Host.Execute("click button");
         InProcess.Run(1.1f);
         Assert.Equal(new Vector3(2, 2, 2), button.transform.localScale);

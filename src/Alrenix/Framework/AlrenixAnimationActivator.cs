@@ -45,8 +45,12 @@ namespace Alrenix.Framework
         //Adds listeners to internally manage if the animations are being played or if they have finished.
         void Start()
         {
-            // OnEnable runs before Start, so tempLerps is allocated by now. Its entries stay null
-            // unless a DoAnimate call already filled them, and only those wrappers get listeners.
+            // Each multi-animator keeps one wrapper per gameObject, so the wrappers made here are
+            // the ones every later call plays, and the listeners reach them all.
+            for (int i = 0; i < tempLerps.Length; i++)
+            {
+                tempLerps[i] = multiAnimations[i].CreateAnimation(this.gameObject, curveOffset, delay, duration);
+            }
             if (null != OnStarted)
             {
                 for (int i = 0; i < tempLerps.Length; i++)

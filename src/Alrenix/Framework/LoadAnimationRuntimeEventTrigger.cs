@@ -46,8 +46,8 @@ namespace Alrenix.Framework
             yield return new WaitWhile(() => true == animationStarted);
             //Sets the animation to be started
             animationStarted = true;
-            //Animate the animation found
-            obj.GetComponent<AlrenixMultiAnimator>().Animate(this.gameObject);
+            //Animate the animation found, if it was found
+            if (obj != null) { obj.GetComponent<AlrenixMultiAnimator>().Animate(this.gameObject); }
             //Yields for a small delay before allowing another animation to be played
             yield return new WaitForSeconds(0.1f);
             //Sets the animation to be not played

@@ -22,12 +22,15 @@ namespace Alrenix.Framework {
         public void Spawn(GameObject posToSpawn)
         {
             // The manager fills its list over time, so the lookup at Start can miss, and Spawn
-            // retries before use.
+            // retries before use; while it still misses, nothing spawns.
             if(particlePool == null)
             {
                 particlePool = ParticlePoolManager.Instance.GetParticlePool(particleName);
             }
-            particlePool.SpawnObjectAt(posToSpawn);
+            if (particlePool != null)
+            {
+                particlePool.SpawnObjectAt(posToSpawn);
+            }
         }
     }
 }
