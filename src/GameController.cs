@@ -120,16 +120,16 @@ public class GameController : MonoBehaviour
     /// </summary>
     void LoadGame()
     {
-        if ((int)recordPlayCount == -1) //-1 is first playthrough
+        if (recordPlayCount == -1) //-1 is first playthrough
         {
-            recordPlayCountEvent = (int)recordPlayCount == -1;
+            recordPlayCountEvent = recordPlayCount == -1;
             highScore.Value = 0;
             recordPlayCount.Value = (recordPlayCountEvent ? 1 : 0);
             isFirstPlaythrough = recordPlayCountEvent;
         }
         else
         {
-            recordPlayCountEvent = (int)recordPlayCount == 1; //true if more than 1 time played
+            recordPlayCountEvent = recordPlayCount == 1; //true if more than 1 time played
         }
     }
 
@@ -140,7 +140,7 @@ public class GameController : MonoBehaviour
     {
         var score = LevelUI.instance.currentScore;
 
-        if (score > (int)highScore) highScore.Value = score;
+        if (score > highScore) highScore.Value = score;
         lastScore.Value = score;
 
         AnalyticsController.Score(score);
@@ -182,7 +182,7 @@ public class GameController : MonoBehaviour
 
     public void StartGame()
     {
-        if (recordPlayCountEvent && (int)runsTotal == 0) AnalyticsController.PlayCount(0);
+        if (recordPlayCountEvent && runsTotal == 0) AnalyticsController.PlayCount(0);
         tracker.AddRun();
 
         isStarted = true;
@@ -226,7 +226,7 @@ public class GameController : MonoBehaviour
     internal void OnNoRevive()
     {
         if (recordPlayCountEvent)
-            AnalyticsController.PlayCount((int)runsTotal);
+            AnalyticsController.PlayCount(runsTotal);
     }
 
     /// <summary>

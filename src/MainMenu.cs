@@ -32,7 +32,7 @@ public class MainMenu : MonoBehaviour
         LastScoreText.text = gameController.lastScore.ToString();
         HighScoreText.text = gameController.highScore.ToString();
 
-        int runsTotal = (int)gameController.runsTotal;
+        int runsTotal = gameController.runsTotal;
         // Runs a check every fifth run; the position read here is not used further.
         if(runsTotal > 0 && runsTotal % 5 == 0)
         {

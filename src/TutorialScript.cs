@@ -19,7 +19,7 @@ public class TutorialScript : MonoBehaviour
     /// </summary>
     public void ShowTutorial()
     {
-        if ((int)GameController.gameController.runsTotal == 1)
+        if (GameController.gameController.runsTotal == 1)
             tutorial.SetActive(true);
     }
 
