@@ -116,8 +116,7 @@ public class Ball : MonoBehaviour
             rigid.velocity += new Vector3(0, -gravityForce*2f, gravityForce * downForceMultiplier);
         }
 
-        var ismoving = IsMoving();
-        if (ismoving)
+        if (IsMoving())
         {
             stoppedMovingTime = -1;
             hasStoppedMovingBefore = false;
@@ -357,13 +356,13 @@ public class Ball : MonoBehaviour
     void CalculateAvgVel()
     {
         averagevelocity = 0;
-        for (int i = 0; i < (velocityCount); i++)
+        for (int i = 0; i < velocityCount; i++)
         {
             averagevelocity += previousVelocity[i];
         }
         // Only the filled samples are averaged. velocityCount is at least 1 here, because IsMoving
         // sets it before calling.
-        averagevelocity = averagevelocity / (velocityCount);
+        averagevelocity = averagevelocity / velocityCount;
     }
 
     public void Remove()

@@ -31,9 +31,7 @@ public static class RandomExtensions
 
     public static void Shuffle<T>(this T[] array)
     {
-        int start = 0;
-        int end = array.Length;
-        Shuffle(array, start, end);
+        Shuffle(array, 0, array.Length);
     }
 
     /// <summary>

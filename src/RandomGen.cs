@@ -20,8 +20,7 @@ public class RandomGen
     public static int CreateSplitSeed()
     {
         // The int overload excludes max, so int.MaxValue itself is never returned.
-        int newSeed = UnityEngine.Random.Range(int.MinValue, int.MaxValue);
-        return newSeed;
+        return UnityEngine.Random.Range(int.MinValue, int.MaxValue);
     }
 
     /// <summary>
