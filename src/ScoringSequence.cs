@@ -115,9 +115,9 @@ public class ScoringSequence : MonoBehaviour
             // A streak of 1 uses entry 0; the clamp stops streaks longer than the list from
             // reading past its end.
             int index = Mathf.Clamp(currentSequence - 1, 0, scoringSequences.Count - 1);
-            GameObject PBobj = Instantiate(scoringSequences[index].particleEffect);
-            PBobj.transform.position = target.door.transform.position;
-            PBobj.transform.parent = target.ringRend.transform;
+            GameObject particleObj = Instantiate(scoringSequences[index].particleEffect);
+            particleObj.transform.position = target.door.transform.position;
+            particleObj.transform.parent = target.ringRend.transform;
 
             GameObject textObj = Instantiate(scoringPrefab);
             textObj.transform.position = target.door.transform.position;
