@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, and the jobs of small parts, run on the engine in this process.
+/// The rules the game rests on, and its small parts, run on the engine in this process.
 /// </summary>
 public class RuleTests
 {

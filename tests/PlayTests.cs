@@ -2,9 +2,9 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// One test a job, through the game as it starts: a child process fed the README's commands.
+/// Each test plays one part of the game as it starts: a child process fed the README's commands.
 /// </summary>
-public class JobTests
+public class PlayTests
 {
     [Fact]
     public void LaunchGivesStartGemsOnceAndShowsScoresWithLowAmbience()
